@@ -14,7 +14,7 @@ namespace Updater
         {
             Console.WriteLine("Starting update...");
 
-            string installerUrl = "https://downloads.example/desktop-downloads/update.exe";
+            string installerUrl = Environment.GetEnvironmentVariable("UPDATER_URL") ?? "https://downloads.example/desktop-downloads/update.exe";
 
             // Временная папка для установщика
             string tempDir = Path.Combine(Path.GetTempPath(), "ZENVETO_Installer");

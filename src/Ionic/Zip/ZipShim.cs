@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 
 namespace Ionic.Zip
 {
@@ -48,14 +49,21 @@ namespace Ionic.Zip
         {
             ZipFile z = new ZipFile();
             using (FileStream fs = File.OpenRead(fileName))
-            using (BinaryReader br = new BinaryReader(fs))
+            using (ZipArchive archive = new ZipArchive(fs, ZipArchiveMode.Read))
             {
-                // простой “shim”: один entry на весь файл
-                ZipEntry zip = new ZipEntry();
-                zip.FileName = "";
-                zip.IsDirectory = false;
-                zip._stream = new MemoryStream(File.ReadAllBytes(fileName));
-                z.Entries.Add(zip);
+                foreach (ZipArchiveEntry entry in archive.Entries)
+                {
+                    ZipEntry zip = new ZipEntry();
+                    zip.FileName = entry.FullName;
+                    zip.IsDirectory = entry.FullName.EndsWith("/");
+                    zip._stream = new MemoryStream();
+                    using (Stream s = entry.Open())
+                    {
+                        s.CopyTo(zip._stream);
+                    }
+                    zip._stream.Position = 0;
+                    z.Entries.Add(zip);
+                }
                 return z;
             }
         }
